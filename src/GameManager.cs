@@ -3,6 +3,12 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using GoogleMobileAds.Api;
 
+public enum GameState {
+	inGame,
+	mainMenu,
+	gameMenu,
+	gallery
+}
 
 public class GameManager : MonoBehaviour {
 
