@@ -211,7 +211,7 @@ public class PlayController : MonoBehaviour {
     }
 
     private IEnumerator gameCameraStart () {
-        float cameraStartSize = this.gameCamera.orthographicSize;
+        this.cameraStartSize = this.gameCamera.orthographicSize;
 
         // Zooms in from size 400 to the scene's size. The step shrinks with the remaining
         // distance, easing out, and the +0.1 keeps it moving near the end.
