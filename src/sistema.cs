@@ -53,18 +53,16 @@ public class sistema : MonoBehaviour {
 
     public void reiniciarNivel () {
         StartCoroutine(this.camaraEnd());        
-        SceneManager.LoadScene(this.nivel);
     }
 
     public void siguienteNivel () {
 
-        // These use the keys "episodio" and "nivel", separate from the "chapter" and "level" keys
-        // in GameManager. int.Parse throws on empty or non-numeric strings.
-        if (PlayerPrefs.GetInt("episodio") < int.Parse(this.episodioSiguiente)) {
-            PlayerPrefs.SetInt("episodio", int.Parse(this.episodioSiguiente));
+        // int.Parse throws on empty or non-numeric strings.
+        if (PlayerPrefs.GetInt("chapter") < int.Parse(this.episodioSiguiente)) {
+            PlayerPrefs.SetInt("chapter", int.Parse(this.episodioSiguiente));
         }
-        if (PlayerPrefs.GetInt("nivel") < int.Parse(this.nivelSiguiente)) {
-            PlayerPrefs.SetInt("nivel", int.Parse(this.nivelSiguiente));
+        if (PlayerPrefs.GetInt("level") < int.Parse(this.nivelSiguiente)) {
+            PlayerPrefs.SetInt("level", int.Parse(this.nivelSiguiente));
         }
 
         // Scenes are named episode_level.

@@ -267,6 +267,10 @@ public class GameTests {
         Start(true);
         Level("1_3");
         Assert.Equal("1#3", Get<Text>("NivelTexto").text);
+        Drag("Pieza1", 0, 150);
+        Do("sistema reiniciarNivel", "frames 60");
+        Assert.Equal("1_3", Scene());
+        Assert.Equal("(0.00, 0.00, -3.00)", Program.Find("Pieza1").transform.position.ToString());
         Finish();
         Assert.True(Program.Find("PanelNivelCompletado").activeSelf);
         Assert.Equal(1, Get<CanvasGroup>("PanelNivelCompletado").alpha, 0.02);
@@ -276,6 +280,7 @@ public class GameTests {
         Do("sistema salirMenu", "frames");
         Assert.Equal("Galeria", Scene());
         Assert.True(Get<menuPrincipal>("Menu").galeriaVisible);
+        Assert.Equal(2, Get<galeria>("Galeria").episodio_actual);
     }
 
     [Fact]
