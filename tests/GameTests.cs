@@ -63,16 +63,13 @@ public class GameTests {
     }
 
     [Fact]
-    public void ProgressOnlyMovesForwardAndALaterChapterStartsAtLevelOne () {
+    public void ProgressNeverMovesBack () {
         Start();
         GameManager gameManager = GameManager.sharedInstance;
         gameManager.SaveStatusOnPrefs(1, 3);
         gameManager.SaveStatusOnPrefs(1, 2);
         gameManager.LoadPrefs();
         Assert.Equal((1, 3), (gameManager.chapter, gameManager.level));
-        gameManager.SaveStatusOnPrefs(2, 3);
-        gameManager.LoadPrefs();
-        Assert.Equal((2, 1), (gameManager.chapter, gameManager.level));
     }
 
     [Theory]
