@@ -184,11 +184,12 @@ public class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Progress only moves forward. A higher chapter resets the saved level to 1 after the level
-	/// check, so reaching chapter 2 level 3 from chapter 1 stores chapter 2 level 1.
+	/// Progress only moves forward. The level is raised only within the saved chapter; a higher
+	/// chapter resets the saved level to 1, so reaching chapter 2 level 3 from chapter 1 stores
+	/// chapter 2 level 1.
 	/// </summary>
 	public void SaveStatusOnPrefs (int inputChapter, int inputLevel) {
-		if (PlayerPrefs.GetInt("level", 1) < inputLevel) {
+		if (PlayerPrefs.GetInt("chapter", 1) == inputChapter && PlayerPrefs.GetInt("level", 1) < inputLevel) {
 			PlayerPrefs.SetInt("level", inputLevel);
 		}
 		if (PlayerPrefs.GetInt("chapter", 1) < inputChapter) {

@@ -60,8 +60,9 @@ public class sistema : MonoBehaviour {
         // int.Parse throws on empty or non-numeric strings.
         if (PlayerPrefs.GetInt("chapter") < int.Parse(this.episodioSiguiente)) {
             PlayerPrefs.SetInt("chapter", int.Parse(this.episodioSiguiente));
+            PlayerPrefs.SetInt("level", 1);
         }
-        if (PlayerPrefs.GetInt("level") < int.Parse(this.nivelSiguiente)) {
+        if (PlayerPrefs.GetInt("chapter") == int.Parse(this.episodioSiguiente) && PlayerPrefs.GetInt("level") < int.Parse(this.nivelSiguiente)) {
             PlayerPrefs.SetInt("level", int.Parse(this.nivelSiguiente));
         }
 

@@ -70,6 +70,10 @@ public class GameTests {
         gameManager.SaveStatusOnPrefs(1, 2);
         gameManager.LoadPrefs();
         Assert.Equal((1, 3), (gameManager.chapter, gameManager.level));
+        gameManager.SaveStatusOnPrefs(2, 1);
+        gameManager.SaveStatusOnPrefs(1, 3);
+        gameManager.LoadPrefs();
+        Assert.Equal((2, 1), (gameManager.chapter, gameManager.level));
     }
 
     [Theory]
@@ -262,6 +266,7 @@ public class GameTests {
     [Fact]
     public void SistemaLevelShowsItsPanelWhenCompleteAndMovesOn () {
         Start(true);
+        PlayerPrefs.SetInt("level", 3);
         Level("1_3");
         Assert.Equal("1#3", Get<Text>("NivelTexto").text);
         Drag("Pieza1", 0, 150);
@@ -273,7 +278,7 @@ public class GameTests {
         Assert.Equal(1, Get<CanvasGroup>("PanelNivelCompletado").alpha, 0.02);
 
         Do("sistema siguienteNivel", "frames");
-        Assert.Equal("2_1", Scene());
+        Assert.Equal(("2_1", 2, 1), (Scene(), PlayerPrefs.GetInt("chapter"), PlayerPrefs.GetInt("level")));
         Do("sistema salirMenu", "frames");
         Assert.Equal("Galeria", Scene());
         Assert.True(Get<menuPrincipal>("Menu").galeriaVisible);
