@@ -95,15 +95,13 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Opening and closing both request a fresh interstitial and load the pending scene stored by
-    /// LoadLevel.
+    /// Closing destroys the shown interstitial, requests a fresh one and loads the pending scene
+    /// stored by LoadLevel.
     /// </summary>
-    public void HandleOnAdOpened(object sender, EventArgs args) {
-        this.RequestInterstitial();
-        this.LoadScene();
-    }
+    public void HandleOnAdOpened(object sender, EventArgs args) { }
 
     public void HandleOnAdClosed(object sender, EventArgs args) {
+        this.interstitial.Destroy();
         this.RequestInterstitial();
         this.LoadScene();
     }

@@ -50,6 +50,7 @@ namespace GoogleMobileAds.Api {
 
         public void LoadAd (AdRequest request) => this.loaded = true;
         public bool IsLoaded () => this.loaded;
+        public void Destroy () => this.loaded = false;
 
         public void Show () {
             if (!this.loaded) {
