@@ -50,7 +50,7 @@ public class PlayController : MonoBehaviour {
         StartCoroutine(gameCameraStart());   
         movablePieces = GameObject.Find("Movable");
         this.hintCounter = 0;
-        this.audioPlayer = gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
+        this.audioPlayer = gameObject.AddComponent<AudioSource>();
     }
 
     void Update () {
@@ -174,7 +174,6 @@ public class PlayController : MonoBehaviour {
         float velocidadFade = Time.deltaTime / 0.2f;
         Vector3 originalPos = objeto.gameObject.transform.position;
         for (float i = 0.8f; i > 0; i -= velocidadFade) {
-            Vector3 pos = objeto.gameObject.transform.position;
             objeto.gameObject.GetComponent<CanvasRenderer>().SetAlpha(i);
             objeto.gameObject.transform.position = new Vector3(originalPos.x, originalPos.y + 30 - i * 30, originalPos.z);
             yield return null;
@@ -191,7 +190,6 @@ public class PlayController : MonoBehaviour {
         Vector3 originalPos = objeto.gameObject.transform.position;
         objeto.gameObject.SetActive(true);
         for (float i = 0.0f; i < 0.8f; i += velocidadFade) {
-            Vector3 pos = objeto.gameObject.transform.position;
             objeto.gameObject.GetComponent<CanvasRenderer>().SetAlpha(i);
             objeto.gameObject.transform.position = new Vector3(originalPos.x, originalPos.y - 30 + i * 30, originalPos.z);
             yield return null;
