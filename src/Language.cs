@@ -62,10 +62,10 @@ public class Language : MonoBehaviour {
 		// The component's current text is used as the key, so "CHAPTER_1" becomes "Chapter 1". An
 		// unknown key gives null text. Because the text is replaced, running this a second time
 		// would look up the already translated text.
-		if (gameObject.GetComponent("TextMesh") as TextMesh != null) {
+		if (gameObject.GetComponent<TextMesh>() != null) {
 			transform.GetComponent<TextMesh>().text = (string) this.lang[transform.GetComponent<TextMesh>().text];
 		}
-		if (gameObject.GetComponent("Text") as Text != null) {
+		if (gameObject.GetComponent<Text>() != null) {
 			transform.GetComponent<Text>().text = (string) this.lang[transform.GetComponent<Text>().text];
 		}
 	}

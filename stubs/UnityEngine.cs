@@ -48,7 +48,6 @@ namespace UnityEngine {
 
         public void SetActive (bool value) => this.activeSelf = value;
         public T GetComponent<T> () where T : Component => this.components.OfType<T>().FirstOrDefault();
-        public Component GetComponent (string type) => this.components.FirstOrDefault(c => c.GetType().Name == type);
         public T AddComponent<T> () where T : Component => (T) this.AddComponent(typeof(T));
 
         public Component AddComponent (Type componentType) {
