@@ -48,10 +48,9 @@ namespace UnityEngine {
 
         public void SetActive (bool value) => this.activeSelf = value;
         public T GetComponent<T> () where T : Component => this.components.OfType<T>().FirstOrDefault();
-        public T AddComponent<T> () where T : Component => (T) this.AddComponent(typeof(T));
 
-        public Component AddComponent (Type componentType) {
-            Component component = (Component) Activator.CreateInstance(componentType);
+        public T AddComponent<T> () where T : Component, new() {
+            T component = new T();
             component.gameObject = this;
             this.components.Add(component);
             (component as MonoBehaviour)?.Call("Awake");
